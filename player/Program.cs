@@ -35,8 +35,8 @@ static class Program
 			}
 		}
 		Directory.CreateDirectory(data);
-		Engine.PersistentDataPath = Path.GetFullPath(data);
-		Firebase.StandIn.DatabasePath ??= Path.Combine(Engine.PersistentDataPath, "database.json");
+		Engine.PersistentDataPath = System.IO.Path.GetFullPath(data);
+		Firebase.StandIn.DatabasePath ??= System.IO.Path.Combine(Engine.PersistentDataPath, "database.json");
 		Firebase.StandIn.DatabaseUrl = Firebase.StandIn.DatabasePath;
 		Engine.OnLog += s => Console.WriteLine("log: " + s);
 		Engine.OnOpenURL += s => Console.WriteLine("open url: " + s);

@@ -21,7 +21,7 @@ static partial class Scenes
 	static void StartScene()
 	{
 		var manager = Build.Obj("GameManager");
-		manager.AddComponent<AudioSource>().loop = true;
+		manager.AddComponent<AudioSource>();
 		manager.AddComponent<AudioSource>();
 		manager.AddComponent<GameManager>();
 		manager.AddComponent<Firebase.MelreNia.Database.FBDatabaseController>();

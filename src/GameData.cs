@@ -10,10 +10,10 @@ using System.Xml;
 public class GameData
 {
     /// <summary>
-    /// Parsed as binary: the 33-digit string has its low five bits clear, bit 5 set, bits 6 to 11
+    /// Parsed as binary: the 32-digit string has its low five bits clear, bit 5 set, bits 6 to 11
     /// clear and bits 12 and up set.
     /// </summary>
-    public static int layerMark = Convert.ToInt32("111111111111111111111000000100000", 2);
+    public static int layerMark = Convert.ToInt32("11111111111111111111000000100000", 2);
     public static string playerName = string.Empty;
     public const int maxTank = 5, maxLevel = 6, maxUnlockedPet = 19, maxUpgradePet = 5, totalLevel = 40;
     public static LevelData levelData;
