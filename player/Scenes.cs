@@ -6,12 +6,27 @@ static partial class Scenes
 {
 	public static void Register()
 	{
+		Prefabs.Create();
 		Engine.RegisterScene("Start", StartScene);
 		Engine.RegisterScene("Loading", Loading);
+		RegisterMenus();
+		RegisterPetSelect();
+		RegisterGamePlay();
+		RegisterFinalBoss();
+		RegisterBonusRound();
+		RegisterDeveloperScreens();
 	}
 
+	// Each screen's file registers its scenes.
+	static partial void RegisterMenus();
+	static partial void RegisterPetSelect();
+	static partial void RegisterGamePlay();
+	static partial void RegisterFinalBoss();
+	static partial void RegisterBonusRound();
+	static partial void RegisterDeveloperScreens();
+
 	/// <summary>A canvas for a screen, with the EventSystem the scripts ask for.</summary>
-	static Transform Canvas(string name = "Canvas")
+	public static Transform Canvas(string name = "Canvas")
 	{
 		var canvas = Build.UI(name, null, 1280, 720);
 		UnityEngine.EventSystems.EventSystem.current = Build.Obj<UnityEngine.EventSystems.EventSystem>("EventSystem");
