@@ -45,7 +45,8 @@ namespace UnityEngine
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 f = Vector3.Normalize(forward), r = Vector3.Normalize(Vector3.Cross(upwards, f));
-			if (f.magnitude == 0 || r.magnitude == 0) return identity;
+			if (f.magnitude == 0) return identity;
+			if (r.magnitude == 0) r = Vector3.Normalize(Vector3.Cross(MathF.Abs(f.x) < 0.9f ? new Vector3(1, 0, 0) : new Vector3(0, 1, 0), f));
 			Vector3 u = Vector3.Cross(f, r);
 			float t = r.x + u.y + f.z, s;
 			if (t > 0) { s = MathF.Sqrt(t + 1) * 2; return new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, s / 4); }

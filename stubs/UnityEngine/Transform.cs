@@ -119,41 +119,7 @@ namespace UnityEngine
 		/// <summary>Turns the forward axis towards the point, with up as close to worldUp as it can be.</summary>
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
-			var f = Norm(worldPosition - position);
-			var r = Norm(Cross(worldUp, f));
-			if (r.x == 0 && r.y == 0 && r.z == 0) r = Norm(Cross(MathF.Abs(f.x) < 0.9f ? new Vector3(1, 0, 0) : new Vector3(0, 1, 0), f));
-			var u = Cross(f, r);
-			float trace = r.x + u.y + f.z;
-			Quaternion q;
-			if (trace > 0)
-			{
-				float s = MathF.Sqrt(trace + 1) * 2;
-				q = new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, s / 4);
-			}
-			else if (r.x > u.y && r.x > f.z)
-			{
-				float s = MathF.Sqrt(1 + r.x - u.y - f.z) * 2;
-				q = new Quaternion(s / 4, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
-			}
-			else if (u.y > f.z)
-			{
-				float s = MathF.Sqrt(1 + u.y - r.x - f.z) * 2;
-				q = new Quaternion((u.x + r.y) / s, s / 4, (f.y + u.z) / s, (f.x - r.z) / s);
-			}
-			else
-			{
-				float s = MathF.Sqrt(1 + f.z - r.x - u.y) * 2;
-				q = new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, s / 4, (r.y - u.x) / s);
-			}
-			rotation = q;
-		}
-
-		static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-
-		static Vector3 Norm(Vector3 v)
-		{
-			float m = MathF.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
-			return m < 1e-6f ? new Vector3(0, 0, 0) : new Vector3(v.x / m, v.y / m, v.z / m);
+			rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
 		}
 
 		public int childCount => children.Count;

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public static Vector3 zero => new Vector3(0, 0, 0);
-		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 down => new Vector3(0, -1, 0);
 		public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 
