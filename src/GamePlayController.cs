@@ -339,12 +339,17 @@ public class GamePlayController : MonoBehaviour
         {
             pos = new Vector3(Random.Range(tank_minX, tank_maxX), Random.Range(tank_minY, tank_maxY), 0f);
         }
-        return Instantiate(petPrefabs[(int)petName], pos, Quaternion.identity, _Pets);
+        return AddPet(petName, pos);
     }
 
     public GameObject AddPet(PetName petName, Vector3 pos)
     {
-        return Instantiate(petPrefabs[(int)petName], pos, Quaternion.identity, _Pets);
+        GameObject pet = Instantiate(petPrefabs[(int)petName], pos, Quaternion.identity, _Pets);
+        // Parameters saved on the developer screen replace the prefab's.
+        float[] parameter = new Testing.TestingData().GetParameter(petName);
+        if (parameter != null)
+            pet.GetComponent<Pet_Fish>().SetParameter(parameter);
+        return pet;
     }
 
     void MouseController()

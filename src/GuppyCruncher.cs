@@ -98,8 +98,8 @@ public class GuppyCruncher : Fish
             myBody.velocity = new Vector2(FishMovement.x * speed, FishMovement.y);
         }
 
-        // Hunger drops only in Alone mode.
-        if (GamePlayController.Instance.currentMode == GameMode.Alone)
+        // Hunger drops only in Normal mode.
+        if (GamePlayController.Instance.currentMode == Mode.Normal)
         {
             hungry -= Time.deltaTime * hungry_point;
         }
@@ -136,7 +136,7 @@ public class GuppyCruncher : Fish
             if (collision.GetComponent<Guppy>().BeEaten())
             {
                 myAni.SetTrigger("Eat");
-                FeedFood();
+                FeedFood(0);
                 // Cleared so the next FindFood picks fresh prey.
                 target = null;
             }

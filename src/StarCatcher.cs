@@ -47,7 +47,7 @@ public class StarCatcher : Fish
             myBody.velocity = FishMovement * speed;
         }
 
-        if (GamePlayController.Instance.currentMode == GameMode.Alone)
+        if (GamePlayController.Instance.currentMode == Mode.Normal)
         {
             hungry -= Time.deltaTime * hungry_point;
         }

@@ -16,7 +16,7 @@ public class Ultravore : Fish
             && collision.GetComponent<Carnivore>().BeEaten())
         {
             myAni.SetTrigger("Eat");
-            FeedFood();
+            FeedFood(0);
         }
         else
         {
