@@ -1,0 +1,61 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+
+#pragma warning disable SYSLIB0011 // the game's save is a BinaryFormatter file
+
+/// <summary>
+/// Runs the player as a user would: starts it on a data folder, types commands, returns what it
+/// printed.
+/// </summary>
+public sealed class Session : IDisposable
+{
+	public readonly string Data = Path.Combine(Path.GetTempPath(), "aquarium-test-" + Guid.NewGuid().ToString("N"));
+
+	public Session()
+	{
+		Directory.CreateDirectory(Data);
+	}
+
+	public string File(string name) => Path.Combine(Data, name);
+
+	/// <summary>Writes the save the game reads at start.</summary>
+	public void Save(PlayerData data)
+	{
+		using var file = System.IO.File.Create(File("PlayerData.gd"));
+		new BinaryFormatter().Serialize(file, data);
+	}
+
+	/// <summary>The save as the game last wrote it.</summary>
+	public PlayerData Saved()
+	{
+		using var file = System.IO.File.OpenRead(File("PlayerData.gd"));
+		return (PlayerData)new BinaryFormatter().Deserialize(file);
+	}
+
+	/// <summary>Starts the player with the options, types the commands, and returns its output.</summary>
+	public string Play(string commands, string options = "")
+	{
+		var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Player.dll")}\" --data \"{Data}\" {options}")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			WorkingDirectory = AppContext.BaseDirectory,
+		};
+		using var player = Process.Start(start);
+		var output = player.StandardOutput.ReadToEndAsync();
+		player.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
+		player.StandardInput.Close();
+		if (!player.WaitForExit(120000))
+		{
+			player.Kill();
+		}
+		return output.Result;
+	}
+
+	public void Dispose()
+	{
+		Directory.Delete(Data, true);
+	}
+}
