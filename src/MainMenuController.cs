@@ -50,6 +50,7 @@ public class MainMenuController : MonoBehaviour {
         }
 
         GameObject.Find("VersionText").GetComponent<Text>().text = "Version " + Application.version;
+        SetupSpeechBubble();
         if (GameManager.MusicAudio.clip == null || GameManager.MusicAudio.clip != BGMusic) {
             GameManager.MusicAudio.clip = BGMusic;
             GameManager.MusicAudio.Play();
@@ -132,6 +133,8 @@ public class MainMenuController : MonoBehaviour {
     public void _SignOutButton() {
         GameData.FBDatabaseCtr.SignOutFirebase();
         speechBubble.SetActive(false);
+        // Sign-out clears the player data; the menu opens again on the local save.
+        GameManager.instance.LoadScene("MainMenu");
     }
     #endregion
 

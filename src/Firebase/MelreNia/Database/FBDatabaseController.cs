@@ -223,6 +223,10 @@ namespace Firebase.MelreNia.Database
 		{
 			// The write is not awaited; local data is deleted and success reported before the
 			// server confirms the save.
+			// A save made while the sign-in load is still running waits for that load, which
+			// uploads or replaces the data.
+			if (userDatabaseRef == null)
+				return;
 			string json = JsonUtility.ToJson(GameData.playerData);
 			userDatabaseRef.Child("playerData").SetRawJsonValueAsync(json);
 			GameData.DeletePlayerData();

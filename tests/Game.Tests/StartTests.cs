@@ -1,0 +1,165 @@
+#pragma warning disable SYSLIB0011
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using Xunit;
+
+/// <summary>Start, sign in or play offline, and the player's saved progress (issue 8).</summary>
+public class StartTests
+{
+	const string Offline = "tap Start; tap PlayOffline; wait 0.5; show";
+	const string SignIn = "tap Start; tap SignInGooglePlay; wait 0.5; show";
+	const string Ann = "--user-id u1 --user-name Ann";
+
+	internal static PlayerData Data(int shells = 200, int tank = 1, int level = 1, int unlockedTank = 1) =>
+		new PlayerData { shells = shells, currentTank = tank, currentLevel = level, unlockedTank = unlockedTank };
+
+	internal static void Save(Session s, object data)
+	{
+		using var file = File.Create(s.File("PlayerData.gd"));
+		new BinaryFormatter().Serialize(file, data);
+	}
+
+	internal static PlayerData Load(Session s)
+	{
+		using var file = File.OpenRead(s.File("PlayerData.gd"));
+		return (PlayerData)new BinaryFormatter().Deserialize(file);
+	}
+
+	/// <summary>A database file with user u1's stored progress.</summary>
+	internal static void KnownUser(Session s, int shells, int tank, int level) =>
+		File.WriteAllText(s.File("database.json"), "{\"users\":{\"u1\":{\"username\":\"Ann\",\"email\":\"a@b\",\"playerData\":{\"shells\":"
+			+ shells + ",\"currentTank\":" + tank + ",\"currentLevel\":" + level + ",\"unlockedTank\":" + tank + "}}}}");
+
+	[Fact]
+	public void OfflineNewPlayerStartsWith200ShellsAtTank1_1()
+	{
+		using var s = new Session();
+		var output = s.Play(Offline);
+		Assert.Contains("scene: MainMenu", output);
+		Assert.Contains("Shells \"200\"", output);
+		Assert.Contains("AdventureProgress \"Tank 1-1\"", output);
+		Assert.DoesNotContain("SpeechBubble", output);
+	}
+
+	[Fact]
+	public void OfflineSaveComesBack()
+	{
+		using var s = new Session();
+		Save(s, Data(777, 2, 3, 2));
+		var output = s.Play(Offline);
+		Assert.Contains("Shells \"777\"", output);
+		Assert.Contains("AdventureProgress \"Tank 2-3\"", output);
+	}
+
+	[Fact]
+	public void OldSaveWithoutUpgradePetIsConvertedAndRewritten()
+	{
+		using var s = new Session();
+		var old = Data(300);
+		old.upgradePet = null;
+		old.records_AdventureMode = new float[25];
+		old.records_AdventureMode[3] = 42;
+		Save(s, old);
+		Assert.Contains("Shells \"300\"", s.Play(Offline));
+		var saved = Load(s);
+		Assert.Equal(24, saved.upgradePet.Length);
+		Assert.Equal(40, saved.records_AdventureMode.Length);
+		Assert.Equal(42, saved.records_AdventureMode[3]);
+	}
+
+	[Fact]
+	public void UnlockedTankZeroIsCountedFromRecords()
+	{
+		using var s = new Session();
+		var data = Data(unlockedTank: 0);
+		data.records_AdventureMode[12] = 50;
+		Save(s, data);
+		Assert.Contains("log: 3", s.Play(Offline));
+		Assert.Equal(3, Load(s).unlockedTank);
+	}
+
+	[Fact]
+	public void SaveOfAnotherTypeIsRefused()
+	{
+		using var s = new Session();
+		Save(s, new User("Ann", "a@b", Data()));
+		var output = s.Play(Offline);
+		Assert.Contains("SerializationException: Unexpected type in player data: User", output);
+		Assert.Contains("scene: Start", output);
+	}
+
+	[Fact]
+	public void NewUserUploadsLocalProgressAndDeletesTheSave()
+	{
+		using var s = new Session();
+		Save(s, Data(777, 2, 3, 2));
+		var output = s.Play(SignIn, Ann);
+		Assert.Contains("Text \"Welcome back, Ann\"", output);
+		Assert.Contains("Shells \"777\"", output);
+		Assert.False(File.Exists(s.File("PlayerData.gd")));
+		var db = File.ReadAllText(s.File("database.json"));
+		Assert.Contains("\"u1\"", db);
+		Assert.Contains("\"shells\": 777", db);
+	}
+
+	[Fact]
+	public void KnownUserGetsStoredProgress()
+	{
+		using var s = new Session();
+		Save(s, Data(777));
+		KnownUser(s, 4321, 3, 2);
+		var output = s.Play(SignIn, Ann);
+		Assert.Contains("Shells \"4321\"", output);
+		Assert.Contains("AdventureProgress \"Tank 3-2\"", output);
+	}
+
+	[Fact]
+	public void SignedInSaveGoesToTheDatabase()
+	{
+		using var s = new Session();
+		KnownUser(s, 100, 1, 1);
+		s.Play(SignIn + "; tap AddShells", Ann);
+		Assert.Contains("\"shells\": 1100", File.ReadAllText(s.File("database.json")));
+		Assert.False(File.Exists(s.File("PlayerData.gd")));
+	}
+
+	[Fact]
+	public void SignedInSaveWithoutNetworkWritesNothing()
+	{
+		using var s = new Session();
+		KnownUser(s, 100, 1, 1);
+		var output = s.Play(SignIn + "; net off; tap AddShells; show", Ann);
+		Assert.Contains("Shells \"1100\"", output);
+		Assert.DoesNotContain("1100", File.ReadAllText(s.File("database.json")));
+		Assert.False(File.Exists(s.File("PlayerData.gd")));
+	}
+
+	[Fact]
+	public void OfflineSaveWritesTheLocalFile()
+	{
+		using var s = new Session();
+		s.Play(Offline + "; tap AddShells");
+		Assert.Equal(1200, Load(s).shells);
+	}
+
+	[Fact]
+	public void NoNetworkAtSignInShowsInternetErrorUntilRetryWithNetwork()
+	{
+		using var s = new Session();
+		var output = s.Play("tap Start; tap SignInGooglePlay; show; tap Retry; show; net on; tap Retry; show", "--net off");
+		var shows = output.Split("scene: Start");
+		Assert.Contains("InternetErrorPanel", shows[1]);
+		Assert.Contains("InternetErrorPanel", shows[2]);
+		Assert.DoesNotContain("InternetErrorPanel", shows[3]);
+	}
+
+	[Fact]
+	public void FailedLoadShowsFirebaseErrorAndRetryLoadsAgain()
+	{
+		using var s = new Session();
+		File.WriteAllText(s.File("database.json"), "{ not json");
+		var output = s.Play(SignIn + "; tap Retry; show", Ann);
+		Assert.Equal(3, output.Split("log: LoadPlayerData failed").Length);
+		Assert.Contains("FirebaseErrorPanel", output.Substring(output.LastIndexOf("scene: Start")));
+	}
+}
