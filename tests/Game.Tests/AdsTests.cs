@@ -9,7 +9,7 @@ public class AdsTests
 	static Session AtTank1Level4()
 	{
 		var s = new Session();
-		StartTests.Save(s, StartTests.Data(200, 1, 4));
+		s.Save(Session.Progress(200, 1, 4));
 		return s;
 	}
 

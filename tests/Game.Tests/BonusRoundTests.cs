@@ -11,7 +11,7 @@ public class BonusRoundTests
 	static Session AtBonusOfTank1()
 	{
 		var s = new Session();
-		StartTests.Save(s, StartTests.Data(500, 1, 6));
+		s.Save(Session.Progress(500, 1, 6));
 		return s;
 	}
 
@@ -54,7 +54,7 @@ public class BonusRoundTests
 		Assert.Matches("NewBalance \"New shells\"\\s+Value \"600\"", shows[^3]);
 		Assert.Contains("WatchAdsPanel", shows[^2]);
 		Assert.StartsWith("PetSelect", shows[^1]);
-		var saved = StartTests.Load(s);
+		var saved = s.Saved();
 		Assert.Equal((600, 2, 1, 2), (saved.shells, saved.currentTank, saved.currentLevel, saved.unlockedTank));
 	}
 }

@@ -14,9 +14,9 @@ public class DeveloperTests
 	static Session WithPets(int pets)
 	{
 		var s = new Session();
-		var data = StartTests.Data();
+		var data = Session.Progress();
 		data.unlockedPets = pets;
-		StartTests.Save(s, data);
+		s.Save(data);
 		return s;
 	}
 
@@ -31,7 +31,7 @@ public class DeveloperTests
 		using var s = WithPets(pets);
 		var output = s.Play(Menu + "tap SelectLevel; wait 0.5; tap " + button + "; wait 1; show");
 		Assert.Contains("scene: " + scene + "\n", output.Substring(output.LastIndexOf("scene: ")));
-		var saved = StartTests.Load(s);
+		var saved = s.Saved();
 		Assert.Equal((tank, level), (saved.currentTank, saved.currentLevel));
 	}
 

@@ -17,10 +17,10 @@ public class MenuTests
 	static Session WithSave(int tank = 1, int level = 1, int unlockedTank = 1, bool presto = false, int pets = 0)
 	{
 		var s = new Session();
-		var data = StartTests.Data(55, tank, level, unlockedTank);
+		var data = Session.Progress(55, tank, level, unlockedTank);
 		data.unlocked_Presto = presto;
 		data.unlockedPets = pets;
-		StartTests.Save(s, data);
+		s.Save(data);
 		return s;
 	}
 
@@ -154,7 +154,7 @@ public class MenuTests
 		Assert.Contains("ConfirmSelectTankPanel", shows[^3]);
 		Assert.DoesNotContain("ConfirmSelectTankPanel", shows[^2]);
 		Assert.StartsWith("Loading", shows[^1]);
-		var saved = StartTests.Load(s);
+		var saved = s.Saved();
 		Assert.Equal((2, 1), (saved.currentTank, saved.currentLevel));
 	}
 
@@ -165,7 +165,7 @@ public class MenuTests
 	{
 		using var s = WithSave(2, level, 2);
 		Assert.Contains("scene: Loading", s.Play(Menu + "; tap SelectTank; tap " + button + "; show"));
-		Assert.Equal(level, StartTests.Load(s).currentLevel);
+		Assert.Equal(level, s.Saved().currentLevel);
 	}
 
 	[Theory]
@@ -187,12 +187,12 @@ public class MenuTests
 	public void HallOfFameShowsRecordsAndWithPrestoTheBossScore(bool presto)
 	{
 		using var s = new Session();
-		var data = StartTests.Data();
+		var data = Session.Progress();
 		data.records_AdventureMode[0] = 3725;
 		data.records_AdventureMode[7] = 59;
 		data.records_AdventureMode_FinalBoss = 7;
 		data.unlocked_Presto = presto;
-		StartTests.Save(s, data);
+		s.Save(data);
 		var output = s.Play(Menu + "; tap HallOfFame; show; tap MainMenu; show");
 		Assert.Contains("Tank1\n    Level1 \"01:02:05\"", output);
 		Assert.Contains("Tank2\n    Level1 \"00:00:00\"\n    Level2 \"00:00:00\"\n    Level3 \"00:00:59\"", output);
@@ -205,10 +205,10 @@ public class MenuTests
 	{
 		using var s = new Session();
 		Assert.Contains("Shells \"1200\"", s.Play(Menu + "; tap AddShells; tap UnlockPet; tap UnlockPresto; tap UpgradeAllPet; show"));
-		var saved = StartTests.Load(s);
+		var saved = s.Saved();
 		Assert.Equal((1200, 19, true, 5), (saved.shells, saved.unlockedPets, saved.unlocked_Presto, saved.upgradePet.Count(u => u)));
 		s.Play(Menu + "; tap ResetUnlockPet; tap ResetUpgradePet");
-		saved = StartTests.Load(s);
+		saved = s.Saved();
 		Assert.Equal((0, false, 0), (saved.unlockedPets, saved.unlocked_Presto, saved.upgradePet.Count(u => u)));
 	}
 

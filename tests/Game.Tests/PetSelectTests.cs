@@ -1,8 +1,5 @@
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
-
-#pragma warning disable SYSLIB0011 // the game's save is a BinaryFormatter file
 
 /// <summary>Pet choice, pet upgrades and hatching, reached from the main menu with a seeded save.</summary>
 public class PetSelectTests
@@ -17,14 +14,7 @@ public class PetSelectTests
 	{
 		var data = new PlayerData { currentTank = tank, currentLevel = level, unlockedTank = tank, unlockedPets = pets, unlocked_Presto = presto, shells = shells };
 		data.upgradePet[0] = stinkyUpgraded;
-		using var file = File.Create(s.File("PlayerData.gd"));
-		new BinaryFormatter().Serialize(file, data);
-	}
-
-	static PlayerData Saved(Session s)
-	{
-		using var file = File.OpenRead(s.File("PlayerData.gd"));
-		return (PlayerData)new BinaryFormatter().Deserialize(file);
+		s.Save(data);
 	}
 
 	/// <summary>What the last `show` printed.</summary>
@@ -106,7 +96,7 @@ public class PetSelectTests
 		Assert.Contains("TxtNotice \"You have to upgrade Niko first\"", shows[1]);
 		Assert.DoesNotContain("NoticePanel", shows[2]);
 		Assert.DoesNotContain("UpgradePanel", shows[1]);
-		Assert.False(Saved(s).upgradePet[2]);
+		Assert.False(s.Saved().upgradePet[2]);
 	}
 
 	[Fact]
@@ -119,8 +109,8 @@ public class PetSelectTests
 		Assert.Contains("TxtCost \"Cost: 150\"", shows[1]);
 		Assert.Contains("NotEnoughShellsPanel\n    Text \"Not enough shells\"", shows[2]);
 		Assert.DoesNotContain("UpgradeSuccessfulPanel", shows[2]);
-		Assert.False(Saved(s).upgradePet[1]);
-		Assert.Equal(100, Saved(s).shells);
+		Assert.False(s.Saved().upgradePet[1]);
+		Assert.Equal(100, s.Saved().shells);
 	}
 
 	[Fact]
@@ -134,8 +124,8 @@ public class PetSelectTests
 		Assert.Contains("TxtName \"Niko the Oyster\"", shows[2]);
 		Assert.Contains("AbilityPanel\n      TxtAbility \"Grows its pearls in less time.\"", shows[2]);
 		Assert.Contains("PetPanel", shows[3]);
-		Assert.True(Saved(s).upgradePet[1]);
-		Assert.Equal(350, Saved(s).shells);
+		Assert.True(s.Saved().upgradePet[1]);
+		Assert.Equal(350, s.Saved().shells);
 		// The next run finds Niko upgraded.
 		output = s.Play(ToPets + "tap Niko; show");
 		Assert.Contains("TxtAbilityInfo \"Grows its pearls in less time.\"", output);
@@ -154,8 +144,8 @@ public class PetSelectTests
 		Assert.Contains("TxtPetName \"Stinky\"", shows[2]);
 		Assert.Contains("Upgrade successful!", shows[3]);
 		Assert.DoesNotContain("UpgradePetInstructionPanel", shows[3]);
-		Assert.True(Saved(s).upgradePet[0]);
-		Assert.Equal(100, Saved(s).shells);
+		Assert.True(s.Saved().upgradePet[0]);
+		Assert.Equal(100, s.Saved().shells);
 		Assert.DoesNotContain("UpgradePetInstructionPanel", s.Play(ToPets + "show"));
 	}
 

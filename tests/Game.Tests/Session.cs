@@ -20,8 +20,11 @@ public sealed class Session : IDisposable
 
 	public string File(string name) => Path.Combine(Data, name);
 
+	public static PlayerData Progress(int shells = 200, int tank = 1, int level = 1, int unlockedTank = 1) =>
+		new PlayerData { shells = shells, currentTank = tank, currentLevel = level, unlockedTank = unlockedTank };
+
 	/// <summary>Writes the save the game reads at start.</summary>
-	public void Save(PlayerData data)
+	public void Save(object data)
 	{
 		using var file = System.IO.File.Create(File("PlayerData.gd"));
 		new BinaryFormatter().Serialize(file, data);

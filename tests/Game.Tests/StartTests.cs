@@ -1,6 +1,4 @@
-#pragma warning disable SYSLIB0011
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 /// <summary>Start, sign in or play offline, and the player's saved progress (issue 8).</summary>
@@ -9,21 +7,6 @@ public class StartTests
 	const string Offline = "tap Start; tap PlayOffline; wait 0.5; show";
 	const string SignIn = "tap Start; tap SignInGooglePlay; wait 0.5; show";
 	const string Ann = "--user-id u1 --user-name Ann";
-
-	internal static PlayerData Data(int shells = 200, int tank = 1, int level = 1, int unlockedTank = 1) =>
-		new PlayerData { shells = shells, currentTank = tank, currentLevel = level, unlockedTank = unlockedTank };
-
-	internal static void Save(Session s, object data)
-	{
-		using var file = File.Create(s.File("PlayerData.gd"));
-		new BinaryFormatter().Serialize(file, data);
-	}
-
-	internal static PlayerData Load(Session s)
-	{
-		using var file = File.OpenRead(s.File("PlayerData.gd"));
-		return (PlayerData)new BinaryFormatter().Deserialize(file);
-	}
 
 	/// <summary>A database file with user u1's stored progress.</summary>
 	internal static void KnownUser(Session s, int shells, int tank, int level) =>
@@ -45,7 +28,7 @@ public class StartTests
 	public void OfflineSaveComesBack()
 	{
 		using var s = new Session();
-		Save(s, Data(777, 2, 3, 2));
+		s.Save(Session.Progress(777, 2, 3, 2));
 		var output = s.Play(Offline);
 		Assert.Contains("Shells \"777\"", output);
 		Assert.Contains("AdventureProgress \"Tank 2-3\"", output);
@@ -55,13 +38,13 @@ public class StartTests
 	public void OldSaveWithoutUpgradePetIsConvertedAndRewritten()
 	{
 		using var s = new Session();
-		var old = Data(300);
+		var old = Session.Progress(300);
 		old.upgradePet = null;
 		old.records_AdventureMode = new float[25];
 		old.records_AdventureMode[3] = 42;
-		Save(s, old);
+		s.Save(old);
 		Assert.Contains("Shells \"300\"", s.Play(Offline));
-		var saved = Load(s);
+		var saved = s.Saved();
 		Assert.Equal(24, saved.upgradePet.Length);
 		Assert.Equal(40, saved.records_AdventureMode.Length);
 		Assert.Equal(42, saved.records_AdventureMode[3]);
@@ -71,18 +54,18 @@ public class StartTests
 	public void UnlockedTankZeroIsCountedFromRecords()
 	{
 		using var s = new Session();
-		var data = Data(unlockedTank: 0);
+		var data = Session.Progress(unlockedTank: 0);
 		data.records_AdventureMode[12] = 50;
-		Save(s, data);
+		s.Save(data);
 		Assert.Contains("log: 3", s.Play(Offline));
-		Assert.Equal(3, Load(s).unlockedTank);
+		Assert.Equal(3, s.Saved().unlockedTank);
 	}
 
 	[Fact]
 	public void SaveOfAnotherTypeIsRefused()
 	{
 		using var s = new Session();
-		Save(s, new User("Ann", "a@b", Data()));
+		s.Save(new User("Ann", "a@b", Session.Progress()));
 		var output = s.Play(Offline);
 		Assert.Contains("SerializationException: Unexpected type in player data: User", output);
 		Assert.Contains("scene: Start", output);
@@ -92,7 +75,7 @@ public class StartTests
 	public void NewUserUploadsLocalProgressAndDeletesTheSave()
 	{
 		using var s = new Session();
-		Save(s, Data(777, 2, 3, 2));
+		s.Save(Session.Progress(777, 2, 3, 2));
 		var output = s.Play(SignIn, Ann);
 		Assert.Contains("Text \"Welcome back, Ann\"", output);
 		Assert.Contains("Shells \"777\"", output);
@@ -106,7 +89,7 @@ public class StartTests
 	public void KnownUserGetsStoredProgress()
 	{
 		using var s = new Session();
-		Save(s, Data(777));
+		s.Save(Session.Progress(777));
 		KnownUser(s, 4321, 3, 2);
 		var output = s.Play(SignIn, Ann);
 		Assert.Contains("Shells \"4321\"", output);
@@ -139,7 +122,7 @@ public class StartTests
 	{
 		using var s = new Session();
 		s.Play(Offline + "; tap AddShells");
-		Assert.Equal(1200, Load(s).shells);
+		Assert.Equal(1200, s.Saved().shells);
 	}
 
 	[Fact]
