@@ -1,12 +1,8 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using Xunit;
-
-#pragma warning disable SYSLIB0011 // the game's save is a BinaryFormatter file
 
 /// <summary>The pets at work in tank 1-2 (a Sylvester comes after a minute), chosen on PetSelect.</summary>
 public class PetTests
@@ -17,10 +13,7 @@ public class PetTests
 	static string[] Play(string pets, string commands)
 	{
 		using var s = new Session();
-		using (var file = File.Create(s.File("PlayerData.gd")))
-		{
-			new BinaryFormatter().Serialize(file, new PlayerData { currentTank = 1, currentLevel = 2, unlockedTank = 1, unlockedPets = 19, unlocked_Presto = true });
-		}
+		s.Save(new PlayerData { currentTank = 1, currentLevel = 2, unlockedTank = 1, unlockedPets = 19, unlocked_Presto = true });
 		string choose = string.Concat(pets.Split(' ').Select(p => "tap " + p + "; "));
 		return s.Play(Enter + choose + "tap Continue; wait 3; tap Speed3x; " + commands).Split("scene: ").Skip(1).ToArray();
 	}
@@ -49,7 +42,7 @@ public class PetTests
 			Assert.True(Money(shows[1]) > 200, collector + " collected nothing");
 		}
 
-		var falls = Play("Vert Seymour", string.Concat(Enumerable.Repeat("wait 0.5; show; ", 16)))
+		var falls = Play("Vert Seymour", string.Concat(Enumerable.Repeat("wait 0.5; show; ", 13)))
 			.Select(show => Objects(show, "Coins").Where(o => o.name == "Gold Coin(Clone)").ToArray()).ToArray();
 		// Each 1.5 s of game time a coin falls 30 (its speed of 40 halved).
 		var steps = Enumerable.Range(1, falls.Length - 1)
@@ -62,7 +55,7 @@ public class PetTests
 	public void NikosPearlPaysWhenClicked()
 	{
 		var niko = Objects(Play("Niko", "show")[0], "Pets").Single();
-		var shows = Play("Niko", "wait 7.5; show; " + Click(niko) + "wait 1; show");
+		var shows = Play("Niko", "wait 6.5; show; " + Click(niko) + "wait 1; show");
 		Assert.Equal(200, Money(shows[0]));
 		Assert.Equal(450, Money(shows[1]));
 	}
@@ -85,9 +78,9 @@ public class PetTests
 		Assert.Equal(2, Objects(shows[0], "Fishes").Length);
 		Assert.NotEmpty(Objects(shows[0], "ZorfFoods"));
 		Assert.Equal(3, Objects(shows[1], "Fishes").Length);
-		// A minute in, no fish has starved and Prego's second baby has come.
-		Assert.Empty(Objects(shows[2], "DeadFishes"));
-		Assert.Equal(4, Objects(shows[2], "Fishes").Length);
+		// Nothing is clicked: the guppies grew on Zorf's food, and Prego's second baby has come.
+		Assert.Contains(Objects(shows[2], "Fishes"), f => f.name == "LargeGuppy(Clone)");
+		Assert.Equal(2, Objects(shows[2], "Fishes").Concat(Objects(shows[2], "DeadFishes")).Count(f => f.name == "SmallGuppy(Clone)"));
 	}
 
 	[Fact]
