@@ -132,7 +132,7 @@ public class EnergyBall : MonoBehaviour
         // With no direction away from the bullet, the current velocity is reversed instead.
         if (Vector2.Distance(transform.position, bulletPos) <= float.Epsilon)
         {
-            myBody.velocity = myBody.velocity * speed * -2.5f;
+            myBody.velocity = myBody.velocity * -2.5f;
         }
         else
         {
