@@ -41,7 +41,7 @@ public class DeveloperTests
 		using var s = new Session();
 		var first = s.Play(Parameters + "tap Alien; tap Balrog; show; type Balrog/Speed/Input 90; type Balrog/MaxHP/Input; type Balrog/SpeedChange/Input fast; tap Save; "
 			+ "tap Pet; tap Niko; type Niko/PearlTime/Input 12.5; tap Save");
-		Assert.Contains("Balrog\n      Speed\n        Input [input \"60\"]\n      MaxHP\n        Input [input \"200\"]", first);
+		Assert.Contains("Balrog\n      Speed\n        Input [input \"80\"]\n      MaxHP\n        Input [input \"200\"]", first);
 		TestingParameter saved;
 		using (var file = File.OpenRead(s.File("temp.ts")))
 		{
