@@ -21,9 +21,10 @@ public class LoadingAdsPanel : MonoBehaviour
         time -= Time.unscaledDeltaTime;
         if (time < 0)
         {
-            // Outside the GamePlay scene, an object named "BonusRoundController" with that
+            // Outside the gameplay scenes, an object named "BonusRoundController" with that
             // component must exist.
-            if (SceneManager.GetActiveScene().name == "GamePlay")
+            string scene = SceneManager.GetActiveScene().name;
+            if (scene == "GamePlay" || scene == "Gameplay_FinalBoss")
             {
                 GamePlayController.Instance.FailedLoadAds();
             }
