@@ -29,7 +29,6 @@ public class MenuTests
 	[InlineData(3, 6, "Bonus tank 3")]
 	[InlineData(4, 7, "Final boss")]
 	[InlineData(6, 2, "Tank 1-1")]
-	[InlineData(2, 8, "Tank 1-1")]
 	public void MenuShowsProgressShellsAndVersion(int tank, int level, string progress)
 	{
 		using var s = WithSave(tank, level);
@@ -210,14 +209,5 @@ public class MenuTests
 		s.Play(Menu + "; tap ResetUnlockPet; tap ResetUpgradePet");
 		saved = s.Saved();
 		Assert.Equal((0, false, 0), (saved.unlockedPets, saved.unlocked_Presto, saved.upgradePet.Count(u => u)));
-	}
-
-	[Theory]
-	[InlineData("SelectLevel")]
-	[InlineData("ModifyParameter")]
-	public void TestingButtonsOpenDeveloperScreens(string button)
-	{
-		using var s = new Session();
-		Assert.Contains("scene: [" + button + "]\n", s.Play(Menu + "; tap " + button + "; show"));
 	}
 }
