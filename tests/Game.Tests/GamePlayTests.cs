@@ -174,6 +174,28 @@ public class GamePlayTests
 	}
 
 	[Fact]
+	public void AWonFifthLevelHatchesItsPetThenOpensTheBonusRound()
+	{
+		using var s = new Session();
+		// Three pets come without the pet screen: Stinky and Niko add money, Itchy fights the Sylvesters.
+		var progress = Session.Progress(level: 5);
+		progress.unlockedPets = 3;
+		s.Save(progress);
+		using var live = new Live(s, Enter + "tap Speed3x");
+		for (int piece = 0; piece < 3; piece++)
+		{
+			Assert.StartsWith("scene: GamePlay", live.PlayUntil(show => Money(show) >= 400, 200));
+			live.Do("tap EggButton(Clone)");
+		}
+		var shows = live.Do("wait 3; show; tap CloseHatching; wait 2; show").Split("scene: ");
+		Assert.StartsWith("PetSelect", shows[1]);
+		Assert.Contains("CloseHatching [button]", shows[1]);
+		Assert.StartsWith("BonusRound", shows[2]);
+		var save = s.Saved();
+		Assert.Equal((1, 6), (save.currentTank, save.currentLevel));
+	}
+
+	[Fact]
 	public void StarvingTankEndsInGameOverAndTryAgainRestartsTheLevel()
 	{
 		using var s = AtLevel(1, 1);
