@@ -1,12 +1,8 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using Xunit;
-
-#pragma warning disable SYSLIB0011 // the game's save is a BinaryFormatter file
 
 /// <summary>
 /// Waves of aliens in GamePlay, fought with typed clicks. The game runs the same way each time, so a
@@ -20,18 +16,9 @@ public class BattleTests
 	/// <summary>One step between two shows, as long as a click takes.</summary>
 	const string Step = "wait 0.12; show; ";
 
-	/// <summary>A fresh data folder whose save is at that level, with no pets.</summary>
-	internal static Session AtLevel(int tank, int level)
-	{
-		var s = new Session();
-		using var file = File.Create(s.File("PlayerData.gd"));
-		new BinaryFormatter().Serialize(file, new PlayerData { currentTank = tank, currentLevel = level, unlockedTank = tank });
-		return s;
-	}
-
 	internal static string Play(int tank, int level, string commands)
 	{
-		using var s = AtLevel(tank, level);
+		using var s = Session.AtLevel(tank, level);
 		return s.Play(commands);
 	}
 

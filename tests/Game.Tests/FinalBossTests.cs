@@ -1,10 +1,7 @@
 using System.Globalization;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 using static BattleTests;
 
-#pragma warning disable SYSLIB0011 // the game's save is a BinaryFormatter file
 
 /// <summary>The final boss level (tank 4 level 7), from the main menu's Play.</summary>
 public class FinalBossTests
@@ -24,12 +21,11 @@ public class FinalBossTests
 
 		// One HP a hit: 24 leave it, the 25th wins; the save moves on to tank 5 with Presto.
 		string kill = Enter + Clicks(cyrax, 24) + "show; click " + cyrax + "; show; ";
-		using (var s = AtLevel(4, 7))
+		using (var s = Session.AtLevel(4, 7))
 		{
 			var fight = Shows(s.Play(kill));
 			Assert.Contains("Cyrax(Clone)", Under(fight[0], "Enemies"));
-			using var file = File.OpenRead(s.File("PlayerData.gd"));
-			var save = (PlayerData)new BinaryFormatter().Deserialize(file);
+			var save = s.Saved();
 			Assert.Equal((5, 1, 5, true, 18), (save.currentTank, save.currentLevel, save.unlockedTank, save.unlocked_Presto, save.records_AdventureMode_FinalBoss));
 			// The pets leave, then Cyrax walks to the centre of the tank one unit (pixel) a second.
 			cyrax = At(fight[1], "Cyrax(Clone)");

@@ -12,26 +12,6 @@ public class GamePlayTests
 {
 	const string Enter = "tap Start; tap PlayOffline; wait 3; tap Play; wait 4; ";
 
-	/// <summary>A fresh data folder whose save is at that level.</summary>
-	static Session AtLevel(int tank, int level)
-	{
-		var s = new Session();
-		s.Save(Session.Progress(tank: tank, level: level, unlockedTank: tank));
-		return s;
-	}
-
-	/// <summary>The world objects that the last `show` lists under a container: name, x, y.</summary>
-	static (string name, float x, float y)[] Objects(string output, string container)
-	{
-		string show = output.Substring(Math.Max(0, output.LastIndexOf("scene: ", StringComparison.Ordinal)));
-		var block = Regex.Match(show, "\n" + container + "\n((?:  .*\n)*)").Groups[1].Value;
-		return Regex.Matches(block, @"^  (\S+) at \((\S+), (\S+)\)", RegexOptions.Multiline)
-			.Select(m => (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture)))
-			.ToArray();
-	}
-
-	static int Money(string output) => int.Parse(Regex.Matches(output, @"MoneyText ""\$?(\d+)").Last().Groups[1].Value);
-
 	/// <summary>The player kept running, for tests that choose each click from what `show` printed.</summary>
 	sealed class Live : IDisposable
 	{
@@ -73,16 +53,16 @@ public class GamePlayTests
 				{
 					return show;
 				}
-				var aliens = Objects(show, "Enemies");
-				foreach (var o in Objects(show, "Coins").Concat(Objects(show, "SpecialMoney")).Concat(aliens).Where(o => play && o.y > 90))
+				var aliens = Session.Objects(show, "Enemies");
+				foreach (var o in Session.Objects(show, "Coins").Concat(Session.Objects(show, "SpecialMoney")).Concat(aliens).Where(o => play && o.y > 90))
 				{
 					Do(FormattableString.Invariant($"click {o.x} {o.y}"));
 				}
-				if (play && Objects(show, "Foods").Length == 0)
+				if (play && Session.Objects(show, "Foods").Length == 0)
 				{
 					Do("click 640 500");
 				}
-				if (play && Objects(show, "Fishes").Length < 3 && Money(show) >= 150)
+				if (play && Session.Objects(show, "Fishes").Length < 3 && Session.Money(show) >= 150)
 				{
 					Do("tap GuppyButton(Clone)");
 				}
@@ -112,11 +92,11 @@ public class GamePlayTests
 		"BreederButton(Clone) [button]|Price \"$250\"", "CarnivoreButton(Clone) [button, disabled]|Price|Ads|Watch [button]", "EggButton(Clone) [button]|Price \"$400\"")]
 	public void LevelComesFromItsFile(int tank, int level, string title, string adMoney, string fish, params string[] shop)
 	{
-		using var s = AtLevel(tank, level);
+		using var s = Session.AtLevel(tank, level);
 		string output = s.Play(Enter + "show");
 		Assert.Contains("TxtCurrentLevel \"" + title + "\"", output);
 		Assert.Contains("FreeMoneyButton [button]\n        Text \"" + adMoney + "\"", output);
-		Assert.Equal(fish, string.Join(",", Objects(output, "Fishes").Select(o => o.name)));
+		Assert.Equal(fish, string.Join(",", Session.Objects(output, "Fishes").Select(o => o.name)));
 		foreach (var button in shop)
 		{
 			// The lines in order, each whole, under the button.
@@ -128,24 +108,24 @@ public class GamePlayTests
 	[Fact]
 	public void Tank1_1WaitsForItsInstructionsPanel()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		string output = s.Play(Enter + "show; wait 5; show; tap InstructionsPanel_Tank1_1(Clone)/Close; wait 3; show");
 		var shows = output.Split("scene: ").Skip(1).ToArray();
-		Assert.Equal(Objects(shows[0], "Fishes"), Objects(shows[1], "Fishes"));
-		Assert.NotEqual(Objects(shows[1], "Fishes"), Objects(shows[2], "Fishes"));
+		Assert.Equal(Session.Objects(shows[0], "Fishes"), Session.Objects(shows[1], "Fishes"));
+		Assert.NotEqual(Session.Objects(shows[1], "Fishes"), Session.Objects(shows[2], "Fishes"));
 		Assert.DoesNotContain("InstructionsPanel", shows[2]);
 	}
 
 	[Fact]
 	public void ClicksDropFoodThatFishChaseEatAndGrowOn()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		using var live = new Live(s, Enter + "tap Close");
 		string output = live.Do("click 640 500; click 300 500; show");
-		Assert.Single(Objects(output, "Foods"));
-		Assert.Equal(195, Money(output));
+		Assert.Single(Session.Objects(output, "Foods"));
+		Assert.Equal(195, Session.Money(output));
 		output = live.Do("wait 8; show");
-		Assert.Empty(Objects(output, "Foods"));
+		Assert.Empty(Session.Objects(output, "Foods"));
 		// Two meals make a medium guppy, which opens the food quantity item.
 		output = live.PlayUntil(show => show.Contains("MediumGuppy"), 60);
 		Assert.Matches(@"FoodQuantityButton\(Clone\) \[button\]\n.*\n.*\n\s*Price ""\$300""", output);
@@ -154,23 +134,23 @@ public class GamePlayTests
 	[Fact]
 	public void CoinsFallAndAClickedCoinPaysItsValue()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		using var live = new Live(s, Enter + "tap Close; tap Speed3x");
-		string output = live.PlayUntil(show => Objects(show, "Coins").Length > 0, 100);
-		var coin = Objects(output, "Coins")[0];
+		string output = live.PlayUntil(show => Session.Objects(show, "Coins").Length > 0, 100);
+		var coin = Session.Objects(output, "Coins")[0];
 		Assert.Equal("Silver(Clone)", coin.name);
-		int money = Money(output);
+		int money = Session.Money(output);
 		output = live.Do(FormattableString.Invariant($"wait 0.2; show"));
-		Assert.True(Objects(output, "Coins")[0].y < coin.y);
-		coin = Objects(output, "Coins")[0];
+		Assert.True(Session.Objects(output, "Coins")[0].y < coin.y);
+		coin = Session.Objects(output, "Coins")[0];
 		output = live.Do(FormattableString.Invariant($"click {coin.x} {coin.y}; wait 0.5; show"));
-		Assert.Equal(money + 15, Money(output));
-		Assert.DoesNotContain(Objects(output, "Coins"), o => Math.Abs(o.x - coin.x) < 1);
+		Assert.Equal(money + 15, Session.Money(output));
+		Assert.DoesNotContain(Session.Objects(output, "Coins"), o => Math.Abs(o.x - coin.x) < 1);
 		// An uncollected coin vanishes on the floor.
-		output = live.PlayUntil(show => Objects(show, "Coins").Any(o => o.y < 200), 60, false);
-		coin = Objects(output, "Coins").First(o => o.y < 200);
+		output = live.PlayUntil(show => Session.Objects(show, "Coins").Any(o => o.y < 200), 60, false);
+		coin = Session.Objects(output, "Coins").First(o => o.y < 200);
 		output = live.Do("wait 3; show");
-		Assert.DoesNotContain(Objects(output, "Coins"), o => Math.Abs(o.x - coin.x) < 1);
+		Assert.DoesNotContain(Session.Objects(output, "Coins"), o => Math.Abs(o.x - coin.x) < 1);
 	}
 
 	[Fact]
@@ -184,7 +164,7 @@ public class GamePlayTests
 		using var live = new Live(s, Enter + "tap Speed3x");
 		for (int piece = 0; piece < 3; piece++)
 		{
-			Assert.StartsWith("scene: GamePlay", live.PlayUntil(show => Money(show) >= 400, 200));
+			Assert.StartsWith("scene: GamePlay", live.PlayUntil(show => Session.Money(show) >= 400, 200));
 			live.Do("tap EggButton(Clone)");
 		}
 		var shows = live.Do("wait 3; show; tap CloseHatching; wait 2; show").Split("scene: ");
@@ -198,51 +178,51 @@ public class GamePlayTests
 	[Fact]
 	public void StarvingTankEndsInGameOverAndTryAgainRestartsTheLevel()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		string output = s.Play(Enter + "tap Close; tap Speed3x; wait 6; show; wait 4; show; tap TryAgain; wait 4; show");
 		var shows = output.Split("scene: ").Skip(1).ToArray();
-		Assert.Equal(2, Objects(shows[0], "Fishes").Length);
+		Assert.Equal(2, Session.Objects(shows[0], "Fishes").Length);
 		Assert.DoesNotContain("GameOverPanel", shows[0]);
 		Assert.Contains("GameOverPanel\n    Text \"Game over\"", shows[1]);
-		Assert.Equal(2, Objects(shows[1], "DeadFishes").Length);
-		Assert.Empty(Objects(shows[1], "Fishes"));
+		Assert.Equal(2, Session.Objects(shows[1], "DeadFishes").Length);
+		Assert.Empty(Session.Objects(shows[1], "Fishes"));
 		Assert.StartsWith("GamePlay", shows[2]);
 		Assert.DoesNotContain("GameOverPanel", shows[2]);
-		Assert.Equal(2, Objects(shows[2], "Fishes").Length);
+		Assert.Equal(2, Session.Objects(shows[2], "Fishes").Length);
 	}
 
 	[Fact]
 	public void StarvedFishSinksAndVanishesOnTheFloor()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		// A guppy bought later stays fed while the first two starve.
 		using var live = new Live(s, Enter + "tap Close; tap Speed3x; wait 3; tap GuppyButton(Clone)");
-		string output = live.PlayUntil(show => Objects(show, "DeadFishes").Length == 2, 30, false);
-		var dead = Objects(output, "DeadFishes");
-		output = live.PlayUntil(show => Objects(show, "DeadFishes").Length < 2, 100);
-		Assert.True(Objects(output, "DeadFishes").All(o => o.y < dead.Max(d => d.y)));
-		output = live.PlayUntil(show => Objects(show, "DeadFishes").Length == 0, 100);
-		Assert.Single(Objects(output, "Fishes"));
+		string output = live.PlayUntil(show => Session.Objects(show, "DeadFishes").Length == 2, 30, false);
+		var dead = Session.Objects(output, "DeadFishes");
+		output = live.PlayUntil(show => Session.Objects(show, "DeadFishes").Length < 2, 100);
+		Assert.True(Session.Objects(output, "DeadFishes").All(o => o.y < dead.Max(d => d.y)));
+		output = live.PlayUntil(show => Session.Objects(show, "DeadFishes").Length == 0, 100);
+		Assert.Single(Session.Objects(output, "Fishes"));
 		Assert.DoesNotContain("GameOverPanel", output);
 	}
 
 	[Fact]
 	public void ShopAddsFishRaisesFoodQualityAndTooLittleMoneyBuysNothing()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		using var live = new Live(s, Enter + "tap Close");
 		live.WatchAd();
 		live.WatchAd();
 		string output = live.Do("tap GuppyButton(Clone); show");
-		Assert.Equal(3, Objects(output, "Fishes").Length);
-		Assert.Equal(300, Money(output));
+		Assert.Equal(3, Session.Objects(output, "Fishes").Length);
+		Assert.Equal(300, Session.Money(output));
 		output = live.Do("tap FoodQualityButton(Clone); click 640 500; show");
-		Assert.Equal("FoodLv2(Clone)", Objects(output, "Foods")[0].name);
-		Assert.Equal(90, Money(output));
+		Assert.Equal("FoodLv2(Clone)", Session.Objects(output, "Foods")[0].name);
+		Assert.Equal(90, Session.Money(output));
 		// 90 is too little for another food quality or a guppy.
 		output = live.Do("tap FoodQualityButton(Clone); tap GuppyButton(Clone); show");
-		Assert.Equal(90, Money(output));
-		Assert.Equal(3, Objects(output, "Fishes").Length);
+		Assert.Equal(90, Session.Money(output));
+		Assert.Equal(3, Session.Objects(output, "Fishes").Length);
 		live.WatchAd();
 		live.WatchAd();
 		output = live.Do("tap FoodQualityButton(Clone); show");
@@ -252,41 +232,41 @@ public class GamePlayTests
 	[Fact]
 	public void FoodQuantityLetsMoreFoodFallAtOnce()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		using var live = new Live(s, Enter + "tap Close; tap Speed3x");
-		live.PlayUntil(show => show.Contains("FoodQuantityButton(Clone) [button]") && Money(show) >= 320, 150);
-		int money = Money(live.Do("tap FoodQuantityButton(Clone); show"));
+		live.PlayUntil(show => show.Contains("FoodQuantityButton(Clone) [button]") && Session.Money(show) >= 320, 150);
+		int money = Session.Money(live.Do("tap FoodQuantityButton(Clone); show"));
 		// Two pieces may fall at once now, each paid; the third click drops nothing.
 		string output = live.Do("click 100 590; click 640 590; click 1180 590; show");
 		Assert.Contains("Item \"x3\"", output);
-		Assert.Equal(money - 10, Money(output));
+		Assert.Equal(money - 10, Session.Money(output));
 	}
 
 	[Fact]
 	public void StarPotionMakesAStarGuppyWhoseStarsTheStarCatcherEats()
 	{
-		using var s = AtLevel(3, 1);
+		using var s = Session.AtLevel(3, 1);
 		using var live = new Live(s, Enter + "tap Speed3x");
 		// The potion is locked until a king guppy; a watched ad opens it. The star catcher opens
 		// once the potion (slot 4) is bought.
 		live.Do("tap StarPotionButton(Clone)/Ads/Watch; wait 1.5; tap WatchedAdsPanel/OK");
-		live.PlayUntil(show => Objects(show, "Enemies").Length > 0, 100);
-		string output = live.PlayUntil(show => show.Contains("LargeGuppy") && Money(show) >= 250 && Objects(show, "Foods").Length == 0 && Objects(show, "Enemies").Length == 0, 150);
+		live.PlayUntil(show => Session.Objects(show, "Enemies").Length > 0, 100);
+		string output = live.PlayUntil(show => show.Contains("LargeGuppy") && Session.Money(show) >= 250 && Session.Objects(show, "Foods").Length == 0 && Session.Objects(show, "Enemies").Length == 0, 150);
 		Assert.Contains("StarCatcherButton(Clone) [button, disabled]", output);
-		int money = Money(output);
+		int money = Session.Money(output);
 		output = live.Do("tap StarPotionButton(Clone); click 640 550; show");
-		Assert.Equal(money - 250, Money(output));
+		Assert.Equal(money - 250, Session.Money(output));
 		Assert.Contains("StarCatcherButton(Clone) [button]", output);
 		live.PlayUntil(show => show.Contains("StarGuppy"), 60, false);
-		live.PlayUntil(show => Objects(show, "SpecialMoney").Any(o => o.name == "Star(Clone)"), 30, false);
+		live.PlayUntil(show => Session.Objects(show, "SpecialMoney").Any(o => o.name == "Star(Clone)"), 30, false);
 		// A star reaching the hungry catcher on the floor is eaten and gives a diamond.
-		live.PlayUntil(show => Objects(show, "Coins").Any(o => o.name == "Diamond(Clone)"), 60, false);
+		live.PlayUntil(show => Session.Objects(show, "Coins").Any(o => o.name == "Diamond(Clone)"), 60, false);
 	}
 
 	[Fact]
 	public void GunLevelsOneToFiveCostMoneyThenAnAd()
 	{
-		using var s = AtLevel(1, 2);
+		using var s = Session.AtLevel(1, 2);
 		using var live = new Live(s, Enter);
 		live.WatchAd();
 		live.WatchAd();
@@ -294,7 +274,7 @@ public class GamePlayTests
 		string output = live.Do("tap UpgradeGunButton(Clone); tap UpgradeGunButton(Clone); tap UpgradeGunButton(Clone); tap UpgradeGunButton(Clone); show");
 		Assert.Contains("Price \"$100\"", output);
 		output = live.Do("tap UpgradeGunButton(Clone); show");
-		Assert.Equal(0, Money(output));
+		Assert.Equal(0, Session.Money(output));
 		Assert.Contains("Price \"Watch ads\"", output);
 		output = live.Do("tap UpgradeGunButton(Clone); show");
 		Assert.Contains("LoadingAdsPanel", output);
@@ -310,7 +290,7 @@ public class GamePlayTests
 		using var live = new Live(s, Enter + "tap Close; tap Speed3x");
 		for (int piece = 0; piece < 3; piece++)
 		{
-			live.PlayUntil(show => Money(show) >= 230, 200);
+			live.PlayUntil(show => Session.Money(show) >= 230, 200);
 			live.Do("tap EggButton(Clone)");
 		}
 		Assert.Contains("scene: PetSelect", live.Do("wait 3; show"));
@@ -323,25 +303,25 @@ public class GamePlayTests
 	[Fact]
 	public void GrownBreederBreedsGuppies()
 	{
-		using var s = AtLevel(2, 1);
+		using var s = Session.AtLevel(2, 1);
 		using var live = new Live(s, Enter + "tap Speed3x");
 		live.PlayUntil(show => show.Contains("MediumBreeder"), 60);
-		live.PlayUntil(show => Objects(show, "Fishes").Length > 3, 60);
+		live.PlayUntil(show => Session.Objects(show, "Fishes").Length > 3, 60);
 	}
 
 	[Fact]
 	public void HungryCarnivoreEatsSmallGuppies()
 	{
-		using var s = AtLevel(2, 4);
+		using var s = Session.AtLevel(2, 4);
 		using var live = new Live(s, Enter + "tap Speed3x");
-		string output = live.PlayUntil(show => Objects(show, "Fishes").Count(o => o.name == "SmallGuppy(Clone)") < 2, 30, false);
-		Assert.Empty(Objects(output, "DeadFishes"));
+		string output = live.PlayUntil(show => Session.Objects(show, "Fishes").Count(o => o.name == "SmallGuppy(Clone)") < 2, 30, false);
+		Assert.Empty(Session.Objects(output, "DeadFishes"));
 	}
 
 	[Fact]
 	public void UltravoreEatsTheCarnivore()
 	{
-		using var s = AtLevel(4, 3);
+		using var s = Session.AtLevel(4, 3);
 		using var live = new Live(s, Enter + "tap UltravoreButton(Clone)/Ads/Watch; wait 1.5; tap WatchedAdsPanel/OK; wait 5.5");
 		for (int i = 0; i < 4; i++)
 		{
@@ -357,40 +337,40 @@ public class GamePlayTests
 	[Fact]
 	public void GuppyCruncherCatchesALowGuppy()
 	{
-		using var s = AtLevel(4, 1);
+		using var s = Session.AtLevel(4, 1);
 		using var live = new Live(s, Enter + "tap GuppyCruncherButton(Clone)/Ads/Watch; wait 1.5; tap WatchedAdsPanel/OK; wait 5.5");
 		live.WatchAd();
 		string output = live.Do("tap GuppyCruncherButton(Clone); wait 5.5; show");
-		var cruncher = Objects(output, "Fishes").Single(o => o.name == "GuppyCruncher(Clone)");
+		var cruncher = Session.Objects(output, "Fishes").Single(o => o.name == "GuppyCruncher(Clone)");
 		Assert.True(cruncher.y < 200);
 		// Food dropped over it draws a hungry guppy down into its reach.
 		output = live.Do(FormattableString.Invariant($"click {cruncher.x} 300; wait 3; show"));
-		Assert.True(Objects(output, "Fishes").Count(o => o.name == "SmallGuppy(Clone)") < 2);
-		Assert.Empty(Objects(output, "DeadFishes"));
+		Assert.True(Session.Objects(output, "Fishes").Count(o => o.name == "SmallGuppy(Clone)") < 2);
+		Assert.Empty(Session.Objects(output, "DeadFishes"));
 	}
 
 	[Fact]
 	public void FishStayInsideTheTank()
 	{
-		using var s = AtLevel(4, 5);
+		using var s = Session.AtLevel(4, 5);
 		string output = s.Play(Enter + "tap Speed3x; wait 5; show; wait 5; show");
 		foreach (var show in output.Split("scene: ").Skip(1))
 		{
-			Assert.All(Objects(show, "Fishes"), o => Assert.True(o.x >= 0 && o.x <= 1280 && o.y >= 100 && o.y <= 600, o.ToString()));
+			Assert.All(Session.Objects(show, "Fishes"), o => Assert.True(o.x >= 0 && o.x <= 1280 && o.y >= 100 && o.y <= 600, o.ToString()));
 		}
 	}
 
 	[Fact]
 	public void SpeedButtonsPauseAndSliders()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		string output = s.Play(Enter + "tap Close; tap Speed3x; show; tap Pause; show; wait 20; slide MusicSlider 0.3; show; tap Resume; wait 9; show");
 		var shows = output.Split("scene: ").Skip(1).ToArray();
 		Assert.Contains("Speed1x [button]", shows[0]);
 		Assert.Contains("Speed3x [button, disabled]", shows[0]);
 		Assert.Contains("PausePanel", shows[1]);
 		// Paused for 20 s, the fish neither move nor starve; at 3x they starve 9 s after.
-		Assert.Equal(Objects(shows[1], "Fishes"), Objects(shows[2], "Fishes"));
+		Assert.Equal(Session.Objects(shows[1], "Fishes"), Session.Objects(shows[2], "Fishes"));
 		Assert.Contains("MusicSlider [slider 0.3]", shows[2]);
 		Assert.Contains("GameOverPanel", shows[3]);
 	}
@@ -398,7 +378,7 @@ public class GamePlayTests
 	[Fact]
 	public void EscapeAsksToQuitAndPauseMenuGoesBackToTheMainMenu()
 	{
-		using var s = AtLevel(1, 1);
+		using var s = Session.AtLevel(1, 1);
 		string output = s.Play(Enter + "tap Close; key Escape; show; tap ConfirmExitPanel/No; tap Pause; tap PausePanel/Menu; show; tap WarningPanel/Yes; wait 3; show; tap Play; wait 4; key Escape; tap ConfirmExitPanel/Yes");
 		var shows = output.Split("scene: ").Skip(1).ToArray();
 		Assert.Contains("ConfirmExitPanel\n    Text \"Quit the game?\"", shows[0]);
