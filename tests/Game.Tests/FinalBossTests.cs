@@ -2,7 +2,6 @@ using System.Globalization;
 using Xunit;
 using static BattleTests;
 
-
 /// <summary>The final boss level (tank 4 level 7), from the main menu's Play.</summary>
 public class FinalBossTests
 {
