@@ -95,19 +95,6 @@ static class Build
 		throw new MissingFieldException(target.GetType().Name, field);
 	}
 
-	public static object Get(object target, string field)
-	{
-		for (var type = target.GetType(); type != null; type = type.BaseType)
-		{
-			var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null)
-			{
-				return f.GetValue(target);
-			}
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
-
 	/// <summary>A blank placeholder clip or sprite named after what it stands for.</summary>
 	public static AudioClip Clip(string name)
 	{

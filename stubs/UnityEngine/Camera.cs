@@ -9,7 +9,6 @@ namespace UnityEngine
 		public static Camera main => _main ??= Engine.NewPrefab("Main Camera", true).AddComponent<Camera>();
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-		public Vector3 WorldToScreenPoint(Vector3 position) => position;
 		public Ray ScreenPointToRay(Vector3 position) => new Ray(new Vector3(position.x, position.y, -10), new Vector3(0, 0, 1));
 	}
 

@@ -213,7 +213,6 @@ namespace UnityEngine
 					continue;
 				}
 				Input.mousePosition = pos;
-				Input.mouseHeld = down;
 				if (down) Input.mouseDown = true;
 				else Input.mouseUp = true;
 			}

@@ -5,14 +5,13 @@ namespace UnityEngine
 {
 	public static class Input
 	{
-		internal static bool mouseDown, mouseUp, mouseHeld;
+		internal static bool mouseDown, mouseUp;
 		internal static readonly HashSet<KeyCode> keys = new();
 
 		/// <summary>The mouse in screen coordinates, which are world coordinates here.</summary>
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
 		public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-		public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
 	}
 
