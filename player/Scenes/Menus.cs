@@ -39,11 +39,12 @@ static partial class Scenes
 		var sound = Build.Slider("SoundSlider", option.transform);
 		music.onValueChanged.AddListener(v => menu._ChangedMusicVol());
 		sound.onValueChanged.AddListener(v => menu._ChangedSoundVol());
-		ClickButton("SignOut", option.transform, menu._SignOutButton, "Sign out", click);
 		ClickButton("Close", option.transform, menu._OptionButton, "Close", click);
 
 		var bubble = Build.UI("SpeechBubble", canvas, 300, 100);
 		Build.Text("Text", bubble.transform);
+		// Sign out sits in the welcome bubble, which only a signed-in player sees.
+		ClickButton("SignOut", bubble.transform, menu._SignOutButton, "Sign out", click);
 		bubble.SetActive(false);
 		var update = Build.Panel("UpdateGamePanel", canvas);
 		Build.Text("Text", update.transform, "A new version is out");

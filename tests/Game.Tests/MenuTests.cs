@@ -65,7 +65,7 @@ public class MenuTests
 	{
 		using var s = new Session();
 		StartTests.KnownUser(s, 100, 1, 1);
-		var shows = s.Play("tap Start; tap SignInGooglePlay; wait 0.5; show; tap Option; tap SignOut; show", "--user-id u1 --user-name Ann")
+		var shows = s.Play("tap Start; tap SignInGooglePlay; wait 0.5; show; tap SignOut; show", "--user-id u1 --user-name Ann")
 			.Split("scene: MainMenu");
 		Assert.Contains("Text \"Welcome back, Ann\"", shows[1]);
 		Assert.DoesNotContain("SpeechBubble", shows[2]);
