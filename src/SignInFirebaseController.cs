@@ -5,6 +5,7 @@ using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using Firebase;
 using Firebase.Auth;
+using Firebase.Extensions;
 
 
 
@@ -41,9 +42,9 @@ public class SignInFirebaseController {
             Debug.Log("SignInFirebaseController: Auth code received.");
 
             Credential credential = PlayGamesAuthProvider.GetCredential(authCode);
-            // ContinueWith may run off Unity's main thread, so the GameManager calls in it run
-            // there too.
-            auth.SignInWithCredentialAsync(credential).ContinueWith(task => {
+            // The continuation runs on Unity's main thread, so the GameManager calls in it may
+            // touch the scene.
+            auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task => {
                 if (task.IsCanceled) {
                     Debug.LogError("SignInFirebaseController was canceled.");
                     GameManager.instance.LoadPlayerDataResult(false);

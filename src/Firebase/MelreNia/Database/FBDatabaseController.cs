@@ -1,8 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 using Firebase.Unity.Editor;
 
@@ -50,9 +52,9 @@ namespace Firebase.MelreNia.Database
 
 		public void StartInitializeFirebase()
 		{
-			// The continuation may run off Unity's main thread, so the GameManager callbacks below
-			// are reached from that thread too.
-			FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
+			// The continuation runs on Unity's main thread, so the GameManager callbacks below may
+			// touch the scene.
+			FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task =>
 				{
 					dependencyStatus = task.Result;
 					if (dependencyStatus == DependencyStatus.Available)
@@ -172,10 +174,10 @@ namespace Firebase.MelreNia.Database
 			DebugLog(string.Format("Attempting to add user"));
 		}
 
-		private void writeNewUser(User userData)
+		private Task writeNewUser(User userData)
 		{
 			string json = JsonUtility.ToJson(userData);
-			userDatabaseRef.SetRawJsonValueAsync(json);
+			return userDatabaseRef.SetRawJsonValueAsync(json);
 		}
 
 		public void LoadFirebasePlayerData()
@@ -188,19 +190,26 @@ namespace Firebase.MelreNia.Database
 
 			// Assumes a signed-in user; CurrentUser is read without a null check.
 			userDatabaseRef = mDatabaseRef.Child("users").Child(fbUser.UserId);
-			userDatabaseRef.GetValueAsync().ContinueWith(task =>
+			userDatabaseRef.GetValueAsync().ContinueWithOnMainThread(task =>
 			{
 				if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
 				{
 					var snapshot = task.Result;
 					GameData.playerName = fbUser.DisplayName;
-					// First sign-in: the local progress is uploaded as the new user record, then
-					// the local copy is deleted.
+					// First sign-in: the local progress is uploaded as the new user record, and the
+					// local copy is deleted once the upload has succeeded; a failed upload keeps it
+					// and reports a failed load.
 					if (snapshot == null || !snapshot.Exists)
 					{
-						writeNewUser(new User(fbUser.DisplayName, fbUser.Email, GameData.playerData));
+						writeNewUser(new User(fbUser.DisplayName, fbUser.Email, GameData.playerData)).ContinueWithOnMainThread(write =>
+						{
+							bool uploaded = !write.IsFaulted && !write.IsCanceled;
+							if (uploaded)
+								GameData.DeletePlayerData();
+							GameManager.instance.LoadPlayerDataResult(uploaded);
+						});
 						userDatabaseRef = mDatabaseRef.Child("users").Child(fbUser.UserId);
-						GameData.DeletePlayerData();
+						return;
 					}
 					else
 					{
@@ -221,16 +230,19 @@ namespace Firebase.MelreNia.Database
 
 		public void SaveFirebasePlayerData()
 		{
-			// The write is not awaited; local data is deleted and success reported before the
-			// server confirms the save.
+			// Local data is deleted, and success reported, only once the server confirms the save.
 			// A save made while the sign-in load is still running waits for that load, which
 			// uploads or replaces the data.
 			if (userDatabaseRef == null)
 				return;
 			string json = JsonUtility.ToJson(GameData.playerData);
-			userDatabaseRef.Child("playerData").SetRawJsonValueAsync(json);
-			GameData.DeletePlayerData();
-			GameManager.instance.SavePlayerDataResult(true);
+			userDatabaseRef.Child("playerData").SetRawJsonValueAsync(json).ContinueWithOnMainThread(task =>
+			{
+				bool saved = !task.IsFaulted && !task.IsCanceled;
+				if (saved)
+					GameData.DeletePlayerData();
+				GameManager.instance.SavePlayerDataResult(saved);
+			});
 		}
 
 		public void CheckVersion()
@@ -242,7 +254,7 @@ namespace Firebase.MelreNia.Database
 
 			FirebaseDatabase.DefaultInstance
 				.GetReference("CheckVersion")
-				.GetValueAsync().ContinueWith(task =>
+				.GetValueAsync().ContinueWithOnMainThread(task =>
 				{
 					bool showPanel = false;
 					if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
@@ -272,7 +284,7 @@ namespace Firebase.MelreNia.Database
 		{
 			FirebaseDatabase.DefaultInstance
 				.GetReference("CheckVersion")
-				.GetValueAsync().ContinueWith(task =>
+				.GetValueAsync().ContinueWithOnMainThread(task =>
 				{
 					string url = null;
 					if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
@@ -304,7 +316,7 @@ namespace Firebase.MelreNia.Database
 			
 			FirebaseDatabase.DefaultInstance
 				.GetReference("Notifications")
-				.GetValueAsync().ContinueWith(task =>
+				.GetValueAsync().ContinueWithOnMainThread(task =>
 				{
 					List<Notification> notificationList = new List<Notification>();
 					if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)

@@ -1,0 +1,36 @@
+// Stand-in for Firebase's task extensions: the continuation runs on the engine's loop in a later frame,
+// as on Unity's main thread.
+using System;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace Firebase.Extensions
+{
+	public static class TaskExtension
+	{
+		public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation) =>
+			OnLoop(task, () => continuation(task));
+
+		public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation) =>
+			OnLoop(task, () => continuation(task));
+
+		/// <summary>Runs the work on the loop once the task ends; the returned task faults with what it throws.</summary>
+		static Task OnLoop(Task task, Action work)
+		{
+			var done = new TaskCompletionSource<bool>();
+			task.ContinueWith(_ => Engine.Post(() =>
+			{
+				try
+				{
+					work();
+					done.SetResult(true);
+				}
+				catch (Exception e)
+				{
+					done.SetException(e);
+				}
+			}));
+			return done.Task;
+		}
+	}
+}
