@@ -57,6 +57,8 @@ public class StartScene : MonoBehaviour
         else
         {
             _ShowHideInternetErrorPanel(false);
+            // Stops a PrepareOnlineData still waiting for sign-in, so only one flow goes on.
+            StopAllCoroutines();
             StartCoroutine(PrepareOnlineData());
         }
     }

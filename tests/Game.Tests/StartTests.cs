@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Start, sign in or play offline, and the player's saved progress (issue 8).</summary>
@@ -86,6 +87,18 @@ public class StartTests
 	}
 
 	[Fact]
+	public void NewUserWhoseUploadFailsKeepsTheSave()
+	{
+		using var s = new Session();
+		s.Save(Session.Progress(777));
+		File.WriteAllText(s.File("blocked"), "");
+		var output = s.Play(SignIn, Ann + " --database \"" + s.File("blocked/database.json") + "\"");
+		Assert.Contains("FirebaseErrorPanel", output);
+		Assert.DoesNotContain("scene: MainMenu", output);
+		Assert.Equal(777, s.Saved().shells);
+	}
+
+	[Fact]
 	public void KnownUserGetsStoredProgress()
 	{
 		using var s = new Session();
@@ -129,11 +142,13 @@ public class StartTests
 	public void NoNetworkAtSignInShowsInternetErrorUntilRetryWithNetwork()
 	{
 		using var s = new Session();
-		var output = s.Play("tap Start; tap SignInGooglePlay; show; tap Retry; show; net on; tap Retry; show", "--net off");
+		var output = s.Play("tap Start; tap SignInGooglePlay; show; tap Retry; show; net on; tap Retry; show; tap SignInGooglePlay; wait 1", "--net off");
 		var shows = output.Split("scene: Start");
 		Assert.Contains("InternetErrorPanel", shows[1]);
 		Assert.Contains("InternetErrorPanel", shows[2]);
 		Assert.DoesNotContain("InternetErrorPanel", shows[3]);
+		// The flow that the first tap started gave way to the retry's, so one sign-in follows.
+		Assert.Single(Regex.Matches(output, "Auth code received"));
 	}
 
 	[Fact]
