@@ -31,14 +31,16 @@ public class Breeder : Fish
         zorfList = GamePlayController.Instance._Pets.GetComponentsInChildren<Zorf>();
     }
     /// <summary>
-    /// Unlike the base version this loop keeps going after the fish dies, since IsDead is not
-    /// checked; it ends only when ItemHold is null or the object is destroyed.
+    /// As in the base version the chain stops for good when the fish is dead; Revive restarts it
+    /// through Start.
     /// </summary>
     public override IEnumerator SpawnItem()
     {
         if (ItemHold != null)
         {
             yield return new WaitForSeconds(Random.Range(time_Min, time_Max));
+            if (IsDead)
+                yield break;
             // In battle mode the wait still runs and the loop reschedules itself, but no offspring
             // is added.
             if (GamePlayController.Instance.currentMode != Mode.Battle)

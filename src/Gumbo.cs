@@ -87,7 +87,7 @@ public class Gumbo : Pet_Fish {
                 newPosX = minX - transform.position.x;
             else if (enemyFirst.x <= centerPos.x && enemySecond.x <= centerPos.x)
                 newPosX = maxX - transform.position.x;
-            else if (Mathf.Abs(enemyFirst.x - enemySecond.x) < ((minX + maxX) / 2)) {
+            else if (Mathf.Abs(enemyFirst.x - enemySecond.x) < ((maxX - minX) / 2)) {
                 // Compares total distance of both enemies to each wall; for minX 0, maxX 10 and
                 // enemies at 2 and 4, 6 is less than 14, so flee toward maxX.
                 if ((enemyFirst.x - minX) + (enemySecond.x - minX) < (maxX - enemyFirst.x) + (maxX - enemySecond.x))
@@ -102,7 +102,7 @@ public class Gumbo : Pet_Fish {
                 newPosY = minY - transform.position.y;
             else if (enemyFirst.y <= centerPos.y && enemySecond.y <= centerPos.y)
                 newPosY = maxY - transform.position.y;
-            else if (Mathf.Abs(enemyFirst.y - enemySecond.y) < ((minY + maxY) / 2)) {
+            else if (Mathf.Abs(enemyFirst.y - enemySecond.y) < ((maxY - minY) / 2)) {
                 if ((enemyFirst.y - minY) + (enemySecond.y - minY) < (maxY - enemyFirst.y) + (maxY - enemySecond.y))
                     newPosY = maxY - transform.position.y;
                 else

@@ -269,8 +269,10 @@ public class Guppy : Fish
     }
     public void RestartCoroutine()
     {
-        // This restarts the normal loops and also cancels any Meryl boost that is running.
+        // This restarts the normal loops and also cancels any Meryl boost that is running, so a
+        // later boost can start again.
         StopAllCoroutines();
+        speedUpDuration = 0;
         StartCoroutine(ChangedMovement(timeChanged));           // bắt đầu cơ chế đổi vùng di chuyển
         StartCoroutine(SpawnItem());                          // bắt đầu cơ chế rơi tiền
     }

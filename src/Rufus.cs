@@ -108,10 +108,8 @@ public class Rufus : Pet_Fish
         // cooldown.
         if (collision.tag == "ShootingZone" && collision.transform.parent.tag != "Missile" && collision.transform.parent.tag != "EnergyBall" && !Attacked)
         {
-            // PetAttack runs twice on success, so each hit applies AttackDamage twice.
             if (collision.transform.parent.GetComponent<Enemies>().PetAttack(AttackDamage))
             {
-                collision.transform.parent.GetComponent<Enemies>().PetAttack(AttackDamage);
                 GameManager.SoundAudio.PlayOneShot(attackClip);
                 StartCoroutine(DelayEachAttack(delayAttackTime));
 

@@ -97,6 +97,7 @@ public class Wadsworth : Pet_Fish
 	}
 
 	/// <summary>
+	/// Each released guppy counts as an active fish again.
 	/// playAnimation need to be false when change scene
 	/// </summary>
 	/// <param name="playAnimation"> Play animation = true, no animation = false</param>
@@ -111,6 +112,7 @@ public class Wadsworth : Pet_Fish
 			onefish.transform.parent = GamePlayController.Instance._Fishes;
 			onefish.SetActive (true);
 			onefish.GetComponent<Guppy> ().RestartCoroutine ();
+			GamePlayController.Instance.activeFishCount++;
 		}
 		guppyList.Clear ();
 		hasGuppy = false;
