@@ -22,6 +22,7 @@ public class TestingController : MonoBehaviour
 		w = Screen.width;
 		// Text height is 4% of the screen height.
 		h = Screen.height * 2 / 50;
+		style.fontSize = h;
 	}
 
 	void Update ()
@@ -40,5 +41,6 @@ public class TestingController : MonoBehaviour
 		string text = string.Format ("{0:0.0} ms ({1:0.} fps)", msec, fps);
 		if (GamePlayController.Instance != null)
 			rect = new Rect (10, 85 + h, w, h);
+		GUI.Label (rect, text, style);
 	}
 }

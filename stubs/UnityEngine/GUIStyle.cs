@@ -1,7 +1,13 @@
-// Stand-in for UnityEngine's immediate-mode GUI types that the scripts name: GUIStyle, its state, Rect
-// and the text enums. Nothing is drawn.
+// Stand-in for UnityEngine's immediate-mode GUI that the scripts name: GUI.Label, GUIStyle, its state,
+// Rect and the text enums. Nothing is drawn.
 namespace UnityEngine
 {
+	public static class GUI
+	{
+		/// <summary>Draws nothing: the console player has no screen.</summary>
+		public static void Label(Rect position, string text, GUIStyle style) { }
+	}
+
 	public class GUIStyle
 	{
 		public TextAnchor alignment;
