@@ -22,7 +22,7 @@ public class BubbleButtonEffect : MonoBehaviour
 	{
 		// Reset to zero so the next enable repeats the pop-in.
 		gameObject.transform.localScale = Vector3.zero;
-		gameObject.transform.DOPause ();
+		gameObject.transform.DOKill ();
 	}
 
 	public void ClickEffect ()

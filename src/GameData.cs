@@ -34,8 +34,14 @@ public class GameData
             // throws instead of loading.
             bf.Binder = new PlayerDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/PlayerData.gd", FileMode.Open);
-            playerData = (PlayerData)bf.Deserialize(file);
-            file.Close();
+            try
+            {
+                playerData = (PlayerData)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
             // A save without upgradePet is treated as an older format: the records are copied into
             // a totalLevel-long array and the save is rewritten.
             if (playerData.upgradePet == null)

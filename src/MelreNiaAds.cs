@@ -194,8 +194,11 @@ public class MelreNiaAds : MonoBehaviour
             Debug.Log("Interstitial ad loaded.");
             fbInterstitialIsLoaded = true;
 
-            EventArgs receiveEvent = new EventArgs();
-            OnAdRewardLoaded(this, receiveEvent);
+            if (OnAdRewardLoaded != null)
+            {
+                EventArgs receiveEvent = new EventArgs();
+                OnAdRewardLoaded(this, receiveEvent);
+            }
         };
 
         interstitialAd.InterstitialAdDidFailWithError = delegate (string error)
