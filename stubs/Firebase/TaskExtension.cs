@@ -2,7 +2,6 @@
 // as on Unity's main thread.
 using System;
 using System.Threading.Tasks;
-using UnityEngine;
 
 namespace Firebase.Extensions
 {
@@ -15,22 +14,11 @@ namespace Firebase.Extensions
 			OnLoop(task, () => continuation(task));
 
 		/// <summary>Runs the work on the loop once the task ends; the returned task faults with what it throws.</summary>
-		static Task OnLoop(Task task, Action work)
-		{
-			var done = new TaskCompletionSource<bool>();
-			task.ContinueWith(_ => Engine.Post(() =>
+		static Task OnLoop(Task task, Action work) =>
+			task.ContinueWith(_ => StandIn.Answer(() =>
 			{
-				try
-				{
-					work();
-					done.SetResult(true);
-				}
-				catch (Exception e)
-				{
-					done.SetException(e);
-				}
-			}));
-			return done.Task;
-		}
+				work();
+				return true;
+			}, false)).Unwrap();
 	}
 }
